@@ -25,6 +25,11 @@ namespace GeneXus.Programs {
 			IsMain = false;
 		}
 
+		public static void Main( )
+		{
+			new aprcpruebaenviocorreofijo().execute();
+		}
+
 		public void release( )
 		{
 		}
