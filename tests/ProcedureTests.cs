@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
+using GeneXus.Application;
 using GeneXus.Programs;
 using MimeKit;
 using Xunit;
@@ -60,6 +61,17 @@ public class ProcedureTests
 	public void MainSendsTheMessage( )
 	{
 		Assert.Equal( "Mensaje enviado con Exito", Run( "<SMTP_PASSWORD>", aprcpruebaenviocorreofijo.Main ).Trim() );
+		AssertOneMessageSent();
+	}
+
+	[Fact]
+	public void SubmitSendsTheMessageInTheBackground( )
+	{
+		Run( "<SMTP_PASSWORD>", ( ) =>
+		{
+			new aprcpruebaenviocorreofijo( new GxContext( ) ).executeSubmit();
+			Assert.True( SpinWait.SpinUntil( ( ) => output.ToString().Contains( "Mensaje enviado con Exito" ), 20000 ) );
+		});
 		AssertOneMessageSent();
 	}
 
